@@ -426,7 +426,7 @@ public class GameManagerScript : MonoBehaviour
     public void MainMenuFun()
     {
         Time.timeScale = 1;
-        Application.LoadLevel("Main Menu");
+        Application.LoadLevel("MainManager");
     }
 
     public void ResumeFun()
@@ -446,8 +446,10 @@ public class GameManagerScript : MonoBehaviour
     public void skipLevelyesButton()
     {
 
-        // Leaves timeScale at 0; the result scene has to set it back itself. Earning and Time keep
-        // the values from the previous run.
+        // Sets back the timeScale of 0 from skipLevelButtonClick, and earns nothing. Time keeps the
+        // value from the previous run.
+        Time.timeScale = 1;
+        PlayerPrefs.SetInt("Earning", 0);
         PlayerPrefs.SetString("GameOver", "LevelSkipped");
         Application.LoadLevel("Game Over");
     }

@@ -93,20 +93,18 @@ public class GameOver : MonoBehaviour
         mAudioSource2.Play();
 
 
-        // Checks Level, not LevelT, and unlocks through UnlockedLevel, which is the race-mode
-        // progress.
-        if (PlayerPrefs.GetString("GameOver") == "LevelSkipped" && PlayerPrefs.GetInt("Level") < 15)
+        if (PlayerPrefs.GetString("GameOver") == "LevelSkipped" && PlayerPrefs.GetInt("LevelT") < 15)
         {
             buttons.SetActive(false);
-            if (PlayerPrefs.GetInt("Level") < 15)
+            if (PlayerPrefs.GetInt("LevelT") < 15)
             {
                 mAudioSource1 = gameObject.AddComponent<AudioSource>();
                 mAudioSource1.clip = levelCompleteClip;
                 timeTxt.gameObject.SetActive(false);
                 earningTxt.gameObject.SetActive(false);
                 mAudioSource1.Play();
-                skippedLevelText.text = "You Have Skip Level No " + PlayerPrefs.GetInt("Level");
-                PlayerPrefs.SetInt("UnlockedLevel", PlayerPrefs.GetInt("UnlockedLevel") + 1);
+                skippedLevelText.text = "You Have Skip Level No " + PlayerPrefs.GetInt("LevelT");
+                PlayerPrefs.SetInt("UnlockedLevelT", PlayerPrefs.GetInt("UnlockedLevelT") + 1);
                 skipLevelDialogue.SetActive(true);
             }
         }
@@ -163,7 +161,7 @@ public class GameOver : MonoBehaviour
     public void NextSkip()
     {
         // The limit is 10 here, while the skip dialog is shown up to level 14.
-        if (PlayerPrefs.GetInt("Level") < 10)
+        if (PlayerPrefs.GetInt("LevelT") < 10)
         {
             skipLevelDialogue.SetActive(false);
             loading.SetActive(true);
@@ -182,8 +180,8 @@ public class GameOver : MonoBehaviour
     IEnumerator waitforNextLevel()
     {
         yield return new WaitForSeconds(2);
-        // Level is increased only after the delay, so the scene reload reads the new value.
-        PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
+        // LevelT is increased only after the delay, so the scene reload reads the new value.
+        PlayerPrefs.SetInt("LevelT", PlayerPrefs.GetInt("LevelT") + 1);
         SceneManager.LoadScene("GamePlay");
         StopCoroutine(waitforNextLevel());
     }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Race-mode result screen. The same flow as GameOver, but it uses the EarningR, Level and
+/// Race-mode result screen. The same flow as GameOver, but it uses the Level and
 /// UnlockedLevel keys.
 /// </summary>
 public class GameOverRacing : MonoBehaviour
@@ -48,9 +48,8 @@ public class GameOverRacing : MonoBehaviour
         AdmobScript.instance.HideBannerView();
         AdmobScript.instance.ShowInterstital();
         _instance = this;
-        // Adds EarningR; GameManagerScript writes only Earning, so this stays 0 unless another
-        // script stores it.
-        totalEarning = PlayerPrefs.GetInt("TotalEarning") + PlayerPrefs.GetInt("EarningR");
+        // Adds the Earning that GameManagerScript wrote for the run.
+        totalEarning = PlayerPrefs.GetInt("TotalEarning") + PlayerPrefs.GetInt("Earning");
         PlayerPrefs.SetInt("TotalEarning", totalEarning);
         if (PlayerPrefs.GetString("GameOver") == "TimeUp")
         {
