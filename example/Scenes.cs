@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -96,11 +97,12 @@ public static class Scenes
     /// </summary>
     static void GameOverScene()
     {
-        GameObject o = Make(PlayerPrefs.GetInt("Mode") == 1 ? "GameOverRacing" : "GameOver");
+        bool race = PlayerPrefs.GetInt("Mode") == 1;
+        GameObject o = Make(race ? "GameOverRacing" : "GameOver");
         o.AddComponent<AudioSource>();
-        MonoBehaviour s = PlayerPrefs.GetInt("Mode") == 1 ? o.AddComponent<GameOverRacing>() : o.AddComponent<GameOver>();
+        MonoBehaviour s = race ? o.AddComponent<GameOverRacing>() : o.AddComponent<GameOver>();
         string[] hidden = { "crash", "timeUp", "levelComplete", "nextButton", "loading", "skipLevelDialogue" };
-        foreach (var f in s.GetType().GetFields())
+        foreach (FieldInfo f in s.GetType().GetFields())
         {
             if (f.FieldType == typeof(GameObject))
             {
