@@ -87,10 +87,13 @@ public class GameOver : MonoBehaviour
 
         }
 
-        // Plays for every result, including TimeUp and Crash, on top of gameOverClip.
-        mAudioSource2 = gameObject.AddComponent<AudioSource>();
-        mAudioSource2.clip = levelCompleteClip;
-        mAudioSource2.Play();
+        // Plays for a completed level only; a skipped level plays it below.
+        if (PlayerPrefs.GetString("GameOver") == "LevelComplete")
+        {
+            mAudioSource2 = gameObject.AddComponent<AudioSource>();
+            mAudioSource2.clip = levelCompleteClip;
+            mAudioSource2.Play();
+        }
 
 
         if (PlayerPrefs.GetString("GameOver") == "LevelSkipped" && PlayerPrefs.GetInt("LevelT") < 15)
@@ -104,7 +107,10 @@ public class GameOver : MonoBehaviour
                 earningTxt.gameObject.SetActive(false);
                 mAudioSource1.Play();
                 skippedLevelText.text = "You Have Skip Level No " + PlayerPrefs.GetInt("LevelT");
-                PlayerPrefs.SetInt("UnlockedLevelT", PlayerPrefs.GetInt("UnlockedLevelT") + 1);
+                if (PlayerPrefs.GetInt("UnlockedLevelT") == PlayerPrefs.GetInt("LevelT"))
+                {
+                    PlayerPrefs.SetInt("UnlockedLevelT", PlayerPrefs.GetInt("UnlockedLevelT") + 1);
+                }
                 skipLevelDialogue.SetActive(true);
             }
         }
@@ -160,8 +166,8 @@ public class GameOver : MonoBehaviour
 
     public void NextSkip()
     {
-        // The limit is 10 here, while the skip dialog is shown up to level 14.
-        if (PlayerPrefs.GetInt("LevelT") < 10)
+        // Matches the < 15 check in Start, so every shown skip dialog can advance.
+        if (PlayerPrefs.GetInt("LevelT") < 15)
         {
             skipLevelDialogue.SetActive(false);
             loading.SetActive(true);

@@ -93,9 +93,12 @@ public class GameOverRacing : MonoBehaviour
 
         }
 
-        mAudioSource2 = gameObject.AddComponent<AudioSource>();
-        mAudioSource2.clip = levelCompleteClip;
-        mAudioSource2.Play();
+        if (PlayerPrefs.GetString("GameOver") == "LevelComplete")
+        {
+            mAudioSource2 = gameObject.AddComponent<AudioSource>();
+            mAudioSource2.clip = levelCompleteClip;
+            mAudioSource2.Play();
+        }
 
 
         // Levels 15 and up show no skip dialog, and buttons stay visible.
@@ -110,9 +113,11 @@ public class GameOverRacing : MonoBehaviour
                 earningTxt.gameObject.SetActive(false);
                 mAudioSource1.Play();
                 skippedLevelText.text = "You Have Skip Level No " + PlayerPrefs.GetInt("Level");
-                // This adds to UnlockedLevel without checking, so skipping the same level again
-                // unlocks one more each time.
-                PlayerPrefs.SetInt("UnlockedLevel", PlayerPrefs.GetInt("UnlockedLevel") + 1);
+                // Unlocks the next level only when the skipped level is the highest unlocked one.
+                if (PlayerPrefs.GetInt("UnlockedLevel") == PlayerPrefs.GetInt("Level"))
+                {
+                    PlayerPrefs.SetInt("UnlockedLevel", PlayerPrefs.GetInt("UnlockedLevel") + 1);
+                }
                 skipLevelDialogue.SetActive(true);
             }
         }

@@ -233,6 +233,9 @@ public class JobTests
         Assert.Equal(4, PlayerPrefs.GetInt(level));
         Assert.Equal("GamePlay", Engine.scene);
 
+        Run("pref " + level + " 12", "load Game Over", "call " + screen + " NextSkip", "frames 104");
+        Assert.Equal(13, PlayerPrefs.GetInt(level));
+
         Run("load Game Over", "call " + screen + " MainMenuFun");
         Assert.Equal("MainManager", Engine.scene);
     }
